@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design.Serialization;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Creatives.Windows.Controls;
@@ -64,6 +65,25 @@ namespace Creatives.Windows.Controls.Tests
                 Assert.Same(carousel.Views[1], carousel.ActiveView);
                 Assert.True(carousel.Views[2].Right <= carousel.ClientSize.Width);
                 Assert.True(carousel.Views[3].Left >= carousel.ClientSize.Width);
+            }
+        }
+
+        #endregion
+
+        #region Activation
+
+        [Fact]
+        public void ClickOnAViewSlidesItIntoTheActiveSlot()
+        {
+            using (ShowCarousel(5, out var carousel))
+            {
+                View[] views = carousel.Views.Cast<View>().ToArray();
+                var down = new object[] { Message.Create(views[4].Handle, 0x0201, IntPtr.Zero, IntPtr.Zero) };
+                typeof(View).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(views[4], down);
+                Assert.True(carousel.IsAnimating);
+                Pump(() => !carousel.IsAnimating);
+                Assert.Same(views[4], carousel.ActiveView);
+                AssertRow(carousel, views[2], views[3], views[4], views[0], views[1]);
             }
         }
 

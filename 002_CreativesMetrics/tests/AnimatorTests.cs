@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Drawing;
 using System.Windows.Forms;
 using Creatives.Windows.Metrics;
 using Xunit;
@@ -12,6 +16,70 @@ namespace Creatives.Windows.Metrics.Tests
     /// </summary>
     public class AnimatorTests
     {
+        #region Animate
+
+        [Fact]
+        public void IntAnimationMovesAnIntPropertyFromFromTowardTo()
+        {
+            using (ShowPanel(out Panel panel))
+            {
+                var animation = new IntAnimation { From = 10, To = 300, By = 2, Interval = 10, Duration = 500 };
+                object started = null, completed = null;
+                Thread completedOn = null;
+                animation.Started += (sender, e) => started = sender;
+                animation.Completed += (sender, e) => { completed = sender; completedOn = Thread.CurrentThread; };
+                panel.Animate("Left", animation);
+                Assert.Same(panel, started);
+                Assert.Equal(0, panel.Left);
+                Pump(() => completed != null);
+                Assert.Same(panel, completed);
+                Assert.Same(Thread.CurrentThread, completedOn);
+                Assert.InRange(panel.Left, 11, 300);
+            }
+        }
+
+        [Fact]
+        public void DoubleAnimationMovesAFormsOpacity()
+        {
+            using (Form form = ShowPanel(out Panel panel))
+            {
+                var animation = new DoubleAnimation { From = 0.2, To = 1, By = 0.01, Interval = 10, Duration = 500 };
+                object completed = null;
+                animation.Completed += (sender, e) => completed = sender;
+                form.Animate("Opacity", animation);
+                Pump(() => completed != null);
+                Assert.Same(form, completed);
+                Assert.InRange(form.Opacity, 0.21, 1);
+            }
+        }
+
+        [Fact]
+        public void AutoReverseRunsBackAndAutoResetStartsAgain()
+        {
+            using (ShowPanel(out Panel panel))
+            {
+                var lefts = new List<int>();
+                panel.LocationChanged += (sender, e) => lefts.Add(panel.Left);
+                var reverse = new IntAnimation { From = 10, To = 300, By = 2, Interval = 10, Duration = 300, AutoReverse = true };
+                bool completed = false;
+                reverse.Completed += (sender, e) => completed = true;
+                panel.Animate("Left", reverse);
+                Pump(() => completed);
+                int top = lefts.IndexOf(lefts.Max());
+                Assert.True(lefts[top] > 10);
+                Assert.True(lefts.Skip(top).Min() < lefts[top]);
+                lefts.Clear();
+                var reset = new IntAnimation { From = 10, To = 300, By = 2, Interval = 10, Duration = 300, AutoReset = true };
+                panel.Animate("Left", reset);
+                Pump(() => lefts.Count > 2 && lefts.Last() == 10);
+                panel.Stop(reset);
+            }
+        }
+
+        #endregion
+
+        #region Checks
+
         [Fact]
         public void AnimateChecksItsArguments()
         {
@@ -33,6 +101,37 @@ namespace Creatives.Windows.Metrics.Tests
             Assert.Equal(5, panel.Left);
         }
 
+        #endregion
+
+        #region Helpers
+
+        /// <summary>
+        /// Shows a Form hosting a Panel at the left edge..
+        /// </summary>
+        static Form ShowPanel(out Panel panel)
+        {
+            panel = new Panel { Bounds = new Rectangle(0, 0, 50, 50) };
+            var form = new Form { ClientSize = new Size(400, 100) };
+            form.Controls.Add(panel);
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        /// <summary>
+        /// Pumps events until the condition holds..
+        /// </summary>
+        static void Pump(Func<bool> condition)
+        {
+            DateTime timeout = DateTime.Now.AddSeconds(60);
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < timeout, "timed out");
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
+        }
+
         /// <summary>
         /// An animation that is no IAnimationState..
         /// </summary>
@@ -50,5 +149,7 @@ namespace Creatives.Windows.Metrics.Tests
             public event AnimationEventHandler<int> Started { add { } remove { } }
             public event AnimationEventHandler<int> Freezed { add { } remove { } }
         }
+
+        #endregion
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.Reflection;
 using WinTimer = System.Windows.Forms.Timer;
 using SysTimer = System.Timers.Timer;
@@ -72,6 +73,7 @@ namespace Creatives.Windows.Metrics
             var animDuration = new SysTimer();
             animDuration.AutoReset = animation.AutoReset;
             animDuration.Interval = (double) animation.Duration;
+            animDuration.SynchronizingObject = target as ISynchronizeInvoke;
 
             state.IsReversed = state.IsFreezed = state.IsStoped = false;
 
