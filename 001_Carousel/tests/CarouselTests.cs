@@ -87,6 +87,28 @@ namespace Creatives.Windows.Controls.Tests
             }
         }
 
+        [Fact]
+        public void ActivateNextAndPreviousMoveOneViewEachWay()
+        {
+            using (ShowCarousel(5, out var carousel))
+            {
+                View[] views = carousel.Views.Cast<View>().ToArray();
+                carousel.ActivateNext();
+                Assert.Same(views[3], carousel.ActiveView);
+                Pump(() => !carousel.IsAnimating);
+                AssertRow(carousel, views[1], views[2], views[3], views[4], views[0]);
+                carousel.ActivatePrevious();
+                Assert.Same(views[2], carousel.ActiveView);
+                Pump(() => !carousel.IsAnimating);
+                AssertRow(carousel, views);
+            }
+            using (ShowCarousel(2, out var carousel))
+            {
+                carousel.ActivatePrevious();
+                Assert.Same(carousel.Views[1], carousel.ActiveView);
+            }
+        }
+
         #endregion
 
         #region Designer and dispose

@@ -385,16 +385,19 @@ namespace Creatives.Windows.Controls
         #region Public Methods...
        public void Activate(View view)
         {
+            OnViewActivated(view, EventArgs.Empty);
         }
 
         public void ActivateNext()
         {
-
+            int index = CircularViews.IndexOf(ActiveView);
+            Activate(CircularViews[(index + 1) % CircularViews.Count]);
         }
 
         public void ActivatePrevious()
         {
-            
+            int index = CircularViews.IndexOf(ActiveView);
+            Activate(CircularViews[(index + CircularViews.Count - 1) % CircularViews.Count]);
         }
         #endregion
     }
