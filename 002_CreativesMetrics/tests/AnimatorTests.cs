@@ -76,6 +76,27 @@ namespace Creatives.Windows.Metrics.Tests
             }
         }
 
+        [Fact]
+        public void FreezeHoldsResumeMovesOnAndStopEnds()
+        {
+            using (ShowPanel(out Panel panel))
+            {
+                var animation = new IntAnimation { From = 0, To = 3000, By = 1, Interval = 10, Duration = 60000 };
+                var freezed = new List<object>();
+                animation.Freezed += (sender, e) => freezed.Add(sender);
+                panel.Animate("Left", animation);
+                Pump(() => panel.Left > 2);
+                panel.Freeze(animation);
+                Assert.Equal(new object[] { panel }, freezed);
+                AssertHolds(panel);
+                panel.Resume(animation);
+                int left = panel.Left;
+                Pump(() => panel.Left > left);
+                panel.Stop(animation);
+                AssertHolds(panel);
+            }
+        }
+
         #endregion
 
         #region Checks
@@ -116,6 +137,21 @@ namespace Creatives.Windows.Metrics.Tests
             form.Show();
             Application.DoEvents();
             return form;
+        }
+
+        /// <summary>
+        /// Asserts that the panel's Left, once a tick has passed, holds while events are pumped for a while..
+        /// </summary>
+        static void AssertHolds(Panel panel)
+        {
+            int left = 0;
+            for (int i = 0; i < 60; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(5);
+                Assert.True(i <= 20 || left == panel.Left);
+                left = panel.Left;
+            }
         }
 
         /// <summary>

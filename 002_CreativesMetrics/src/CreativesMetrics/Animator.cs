@@ -158,6 +158,7 @@ namespace Creatives.Windows.Metrics
             }
 
             ((IAnimationState)animation).IsFreezed = true;
+            ((IAnimationState)animation).RaiseFreezed(target);
         }
 
         /// <summary>
