@@ -58,13 +58,20 @@ namespace Creatives.Windows.Controls.Tests
         }
 
         [Fact]
-        public void ViewPortShowsItsCountOfViewsAndPutsTheRestOutside()
+        public void ViewPortShowsAtMostItsCountOfViews()
         {
             using (ShowCarousel(5, out var carousel, 3))
             {
                 Assert.Same(carousel.Views[1], carousel.ActiveView);
                 Assert.True(carousel.Views[2].Right <= carousel.ClientSize.Width);
                 Assert.True(carousel.Views[3].Left >= carousel.ClientSize.Width);
+            }
+            using (ShowCarousel(2, out var carousel, 6))
+            {
+                Assert.Equal(2, carousel.ViewPortItemsCount);
+                Assert.Same(carousel.Views[0], carousel.ActiveView);
+                Assert.Equal(carousel.Views[1].Height + 20, carousel.Views[0].Height);
+                Assert.True(carousel.Views[1].Right <= carousel.ClientSize.Width);
             }
         }
 

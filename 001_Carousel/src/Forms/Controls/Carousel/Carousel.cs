@@ -151,7 +151,7 @@ namespace Creatives.Windows.Controls
         {
             base.OnHandleCreated(e);
             layoutManager = new Carousel.LayoutManager(this);
-            int viewCount = viewPortItemsCount == 0 ? Views.Count : viewPortItemsCount;
+            int viewCount = ViewPortItemsCount == 0 ? Views.Count : ViewPortItemsCount;
             //make the view which is ceiling of the view count..
             if (viewCount > 0)
             {
