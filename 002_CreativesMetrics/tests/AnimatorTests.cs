@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using System.Drawing;
+using System.Threading;
 using System.Windows.Forms;
 using Creatives.Windows.Metrics;
 using Xunit;
