@@ -73,6 +73,12 @@ namespace Creatives.Windows.Metrics.Tests
                 panel.Animate("Left", reset);
                 Pump(() => lefts.Count > 2 && lefts.Last() == 10);
                 panel.Stop(reset);
+                var stopped = new IntAnimation { From = 10, To = 300, By = 2, Interval = 1000, Duration = 20, AutoReset = true };
+                completed = false;
+                stopped.Completed += (sender, e) => completed = true;
+                panel.Animate("Left", stopped);
+                panel.Stop(stopped);
+                Pump(() => completed);
             }
         }
 
@@ -84,6 +90,8 @@ namespace Creatives.Windows.Metrics.Tests
                 var animation = new IntAnimation { From = 0, To = 3000, By = 1, Interval = 10, Duration = 60000 };
                 var freezed = new List<object>();
                 animation.Freezed += (sender, e) => freezed.Add(sender);
+                int completed = 0;
+                animation.Completed += (sender, e) => completed++;
                 panel.Animate("Left", animation);
                 Pump(() => panel.Left > 2);
                 panel.Freeze(animation);
@@ -93,7 +101,9 @@ namespace Creatives.Windows.Metrics.Tests
                 int left = panel.Left;
                 Pump(() => panel.Left > left);
                 panel.Stop(animation);
+                Pump(() => completed > 0);
                 AssertHolds(panel);
+                Assert.Equal(1, completed);
             }
         }
 

@@ -90,6 +90,12 @@ namespace Creatives.Windows.Metrics
                 if (state.IsStoped)
                 {
                     animSteps.Enabled = animDuration.Enabled = false;
+
+                    state.RaiseCompleted(target);
+
+                    RemoveStrongReferences(animSteps);
+                    RemoveStrongReferences(animDuration);
+                    return;
                 }
 
                 if (!state.IsFreezed)
@@ -113,8 +119,8 @@ namespace Creatives.Windows.Metrics
 
                     state.IsReversed = animation.AutoReverse? !state.IsReversed : false;
 
-                    animDuration.Enabled = 
-                        animation.AutoReset || state.IsReversed;
+                    animDuration.Enabled = !state.IsStoped &&
+                        (animation.AutoReset || state.IsReversed);
                 }
 
                 if (!animDuration.Enabled)
