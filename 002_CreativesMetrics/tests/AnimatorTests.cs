@@ -92,7 +92,9 @@ namespace Creatives.Windows.Metrics.Tests
                 animation.Freezed += (sender, e) => freezed.Add(sender);
                 int completed = 0;
                 animation.Completed += (sender, e) => completed++;
+                var held = Animator.StrongRefHolder.Keys.Cast<object>().ToList();
                 panel.Animate("Left", animation);
+                var timers = Animator.StrongRefHolder.Keys.Cast<object>().Except(held).ToList();
                 Pump(() => panel.Left > 2);
                 panel.Freeze(animation);
                 Assert.Equal(new object[] { panel }, freezed);
@@ -104,6 +106,7 @@ namespace Creatives.Windows.Metrics.Tests
                 Pump(() => completed > 0);
                 AssertHolds(panel);
                 Assert.Equal(1, completed);
+                Assert.DoesNotContain(timers, Animator.StrongRefHolder.ContainsKey);
             }
         }
 
