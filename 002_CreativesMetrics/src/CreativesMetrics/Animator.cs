@@ -13,7 +13,7 @@ namespace Creatives.Windows.Metrics
     public static class Animator
     {
         /// <summary>
-        /// Stroong reference holder
+        /// Strong reference holder
         /// </summary>
         internal static Hashtable StrongRefHolder = new Hashtable();
 
@@ -72,7 +72,7 @@ namespace Creatives.Windows.Metrics
 
             var animDuration = new SysTimer();
             animDuration.AutoReset = animation.AutoReset;
-            animDuration.Interval = (double) animation.Duration;
+            animDuration.Interval = animation.Duration;
             animDuration.SynchronizingObject = target as ISynchronizeInvoke;
 
             state.IsReversed = state.IsFreezed = state.IsStoped = false;
@@ -115,7 +115,7 @@ namespace Creatives.Windows.Metrics
 
                 if (!state.IsFreezed)
                 {
-                    delta = -1; // echa palin
+                    delta = -1; // start again
 
                     state.IsReversed = animation.AutoReverse? !state.IsReversed : false;
 
@@ -262,7 +262,6 @@ namespace Creatives.Windows.Metrics
         static void RemoveStrongReferences(object timer)
         {
             StrongRefHolder.Remove(timer);
-            timer = null;
         }
     }
 }
