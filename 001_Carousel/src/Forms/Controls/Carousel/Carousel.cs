@@ -293,25 +293,24 @@ namespace Creatives.Windows.Controls
                 int currentY = _carousel.ViewMargin;
                 //4. Calculate width..
                 if (viewCount <= 0) return; // no display required on the control..
-                int width2 = _carousel.ViewOffset;
-                int height2 = 20;
-                width = width - (viewCount - 1) * width2;
+                int heightDifference = 20;
+                width = width - (viewCount - 1) * _carousel.ViewOffset;
                 int actualWidth = width / viewCount;
                 int currentHeight = height;       
                 //5. Iterate over the activeview to identify all views which are to be shown in the client rect..
                 foreach (View view in _carousel.CircularViews)
                 {
-                    currentHeight = view == _carousel.ActiveView ? height : height - height2;
+                    currentHeight = view == _carousel.ActiveView ? height : height - heightDifference;
                     view.Size = new Size(actualWidth, currentHeight);
                     view.Location = new Point(currentX, currentY + ((height - currentHeight) / 2));
-                    currentX += view.Width + width2;
+                    currentX += view.Width + _carousel.ViewOffset;
                 }
 
             }
 
-            public void ShiftViews(int byNos, bool moveLeft)
+            public void ShiftViews(int positions, bool moveLeft)
             {
-                int distance = byNos * (_carousel.ActiveView.Width + _carousel.ViewOffset + (2 * _carousel.ViewMargin));
+                int distance = positions * (_carousel.ActiveView.Width + _carousel.ViewOffset + (2 * _carousel.ViewMargin));
               
                 foreach (View view in _carousel.Views)
                 {
@@ -324,17 +323,17 @@ namespace Creatives.Windows.Controls
                         To = moveLeft? view.Left - distance : view.Left + distance
                     };
                     //lets add a completed event handler..
-                    animation.Completed += Xanimation_Completed;
+                    animation.Completed += Animation_Completed;
                     _carousel.BeginAnimation();
                     Animator.Animate(view, "Left" , animation);
                 }
-                while (byNos > 0)
+                while (positions > 0)
                 {
                     if (moveLeft)
                         _carousel.CircularViews.ShiftLeft();
                     else
                         _carousel.CircularViews.ShiftRight();
-                    byNos--;
+                    positions--;
                 }
             }
 
@@ -342,9 +341,9 @@ namespace Creatives.Windows.Controls
             {
             }
 
-            void Xanimation_Completed(object sender, AnimationEventArgs<int> e)
+            void Animation_Completed(object sender, AnimationEventArgs<int> e)
             {
-                e.Animation.Completed -= Xanimation_Completed;
+                e.Animation.Completed -= Animation_Completed;
                 _carousel.EndAnimation();
                 if (!_carousel.IsAnimating)
                 {
@@ -368,7 +367,7 @@ namespace Creatives.Windows.Controls
                         To = view.Left + distance
                     };
                     //lets add a completed event handler..
-                    animation.Completed += Xanimation_Completed;
+                    animation.Completed += Animation_Completed;
                     _carousel.BeginAnimation();
                     Animator.Animate(view, "Left", animation);
                 }
