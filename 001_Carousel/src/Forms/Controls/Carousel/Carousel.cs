@@ -288,16 +288,16 @@ namespace Creatives.Windows.Controls
                 int height = _carousel.Height - (2 * _carousel.ViewMargin);
                 int width = _carousel.Width - (2 * _carousel.ViewMargin);
                 int viewCount = _carousel.viewPortItemsCount == 0 ? _carousel.Views.Count : _carousel.viewPortItemsCount;
-                //1. Points to layout, initialize the location..
+                //Points to layout, initialize the location..
                 int currentX = _carousel.ViewMargin;
                 int currentY = _carousel.ViewMargin;
-                //4. Calculate width..
+                //Calculate width..
                 if (viewCount <= 0) return; // no display required on the control..
                 int heightDifference = 20;
                 width = width - (viewCount - 1) * _carousel.ViewOffset;
                 int actualWidth = width / viewCount;
                 int currentHeight = height;       
-                //5. Iterate over the activeview to identify all views which are to be shown in the client rect..
+                //Iterate over the activeview to identify all views which are to be shown in the client rect..
                 foreach (View view in _carousel.CircularViews)
                 {
                     currentHeight = view == _carousel.ActiveView ? height : height - heightDifference;
@@ -353,9 +353,9 @@ namespace Creatives.Windows.Controls
 
             void ShiftRight()
             {
-                //1. Find the distance to shift all the carousel items..
+                //Find the distance to shift all the carousel items..
                 int distance = _carousel.ActiveView.Width + _carousel.ViewOffset + (2 * _carousel.ViewMargin);
-                //2. Shift View To Right..
+                //Shift View To Right..
                 foreach (View view in _carousel.Views)
                 {
                     IntAnimation animation = new IntAnimation
