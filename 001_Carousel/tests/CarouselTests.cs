@@ -15,7 +15,7 @@ using View = Creatives.Windows.Controls.View;
 namespace Creatives.Windows.Controls.Tests
 {
     /// <summary>
-    /// The Carousel's jobs, on a shown Form..
+    /// Tests of the Carousel, on a shown Form..
     /// </summary>
     public class CarouselTests
     {

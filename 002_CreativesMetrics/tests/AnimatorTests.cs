@@ -12,7 +12,7 @@ using Xunit;
 namespace Creatives.Windows.Metrics.Tests
 {
     /// <summary>
-    /// Animator's jobs, on shown controls..
+    /// Tests of the Animator, on shown controls..
     /// </summary>
     public class AnimatorTests
     {
